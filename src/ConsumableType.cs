@@ -1,0 +1,7 @@
+/// <summary>
+/// Followers is currently the only consumable kind.
+/// </summary>
+public enum ConsumableType
+{
+    Followers = 0
+}
