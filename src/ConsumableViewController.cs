@@ -42,7 +42,7 @@ public class ConsumableViewController : UIViewController {
 	}
 
 	private void OnReceiptHandler(Receipt receipt) {
-		if(receipt.Status == ReceiptStatus.Success) {
+		if(receipt.Status == PurchaseStatus.OK) {
 			Finish(true);
 		}
 	}

@@ -29,7 +29,7 @@ public class Game : MonoBehaviour
     {
         get
         {
-            if (currentLevel.Config.type == LevelType.Steps)
+            if (currentLevel.Config.type == LevelType.Taps)
             {
                 string stepsFormat = "Taps: {0}";
                 I2.Loc.LocalizationManager.TryGetTermTranslation("TapsLeft", out stepsFormat);
@@ -279,7 +279,7 @@ public class Game : MonoBehaviour
         StartCombo(ball);
 
         // Only Steps levels spend a tap. Seconds levels count down in NextTimeStep.
-        if (currentLevel.Config.type == LevelType.Steps)
+        if (currentLevel.Config.type == LevelType.Taps)
         {
             Progress.NextStep();
         }

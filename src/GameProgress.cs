@@ -111,7 +111,7 @@ public class GameProgress
     public void PlayOn()
     {
         // Continuing the level gives 5 taps or 10 seconds.
-        ChangeSteps(Config.type == LevelType.Steps ? 5 : 10);
+        ChangeSteps(Config.type == LevelType.Taps ? 5 : 10);
     }
 
     private void ChangeSteps(int count)

@@ -82,7 +82,7 @@ public class LevelConfig : ScriptableObject {
             }
 
             string translation = string.Empty;
-            string termStepsKey = type == LevelType.TapsNumber ? "InTapsStep" : "InSecondsStep";
+            string termStepsKey = type == LevelType.Taps ? "InTapsStep" : "InSecondsStep";
             translation = string.Empty;
             I2.Loc.LocalizationManager.TryGetTermTranslation(termStepsKey, out translation);
 

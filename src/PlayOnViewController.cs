@@ -85,7 +85,7 @@ public class PlayOnViewController: UIViewController
     void OnReceiptReceived(Receipt receipt)
     {
         // Only completed receipts grant extra steps, and only while a game is attached.
-        if(receipt.Status == ReceiptStatus.Complete && game != null)
+        if(receipt.Status == PurchaseStatus.OK && game != null)
         {
             IsQuit = false;
             game.Progress.PlayOn();

@@ -270,7 +270,7 @@ public class RewardedVideoShopItem : ShopItem {
             AudioListener.pause = true;
             AdvService.Instance.ShowRewardedVideo((videoWasShown) => {
                 AudioListener.pause = false;
-                receipt.Status = videoWasShown ? PurchaseStatus.OK : PurchaseStatus.Cancelled;
+                receipt.Status = videoWasShown ? PurchaseStatus.OK : PurchaseStatus.Canceled;
                 if (receipt.Status == PurchaseStatus.OK) {
                     Apply(player);
                 }

@@ -65,7 +65,7 @@ public class ShopItemController : MonoBehaviour {
 		if(loadingViewController != null) {
 			loadingViewController.FinishLoading();
 		}
-		if(r.Status == ReceiptStatus.Success) {
+		if(r.Status == PurchaseStatus.OK) {
 			if(shopItem.purchaseSound != null) {
 				purchaseAudio.PlayOneShot(shopItem.purchaseSound);
 			}

@@ -105,7 +105,7 @@ public class ShopViewController: UIViewController
 
         // The shop closes only when the purchase completed and the balance now covers the required
         // amount. Otherwise it stays open for further buys.
-        if(r.Status == ReceiptStatus.Complete &&
+        if(r.Status == PurchaseStatus.OK &&
             User.Player.Wallet.Enough(wherewithal, out totalTaken))
         {
             Finish(true);
