@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Advertisements;
+using Object = UnityEngine.Object;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -23,6 +24,54 @@ public static class Support
         EtceteraAndroid.Reset();
         IAP.Reset();
         Analytics.Reset();
+        UnityEngine.Random.InitState(7);
+    }
+
+    /// <summary>
+    /// Starts the game from its first scene, as the player does, and runs until the main menu is up.
+    /// </summary>
+    public static void Start(bool closeDialogs = true)
+    {
+        Fresh();
+        Scenes.Register();
+        Application.LoadLevel(Scenes.Initialization);
+        Host.Run(1.5f);
+        while (closeDialogs && Top.isDialog) { Top.Back(); Host.Run(0.2f); }
+    }
+
+    public static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+
+    public static UIViewController Top { get { return Find<UINavigationController>().current; } }
+
+    public static Level Level(string id) { return User.Player.GameScenario.GetLevelById(id); }
+
+    /// <summary>
+    /// Opens the level's briefing, presses Play and runs until the game screen is up.
+    /// </summary>
+    public static Game Play(string levelId)
+    {
+        Find<LevelDescriptionViewController>().InitWithLevel(Level(levelId));
+        Host.Run(0.2f);
+        Find<LevelDescriptionViewController>().OnPlayBtn();
+        Host.Run(4f);
+        return Find<Game>();
+    }
+
+    public static Ball Tap(Game game)
+    {
+        var ball = game.cupController.balls.Find(b => b.ballType == BallType.Default && !b.isActivated);
+        Host.Press(ball.transform.position);
+        Host.Run(1f);
+        return ball;
+    }
+
+    /// <summary>
+    /// Taps until the steps run out, then lets the finish run.
+    /// </summary>
+    public static void PlayOut(Game game)
+    {
+        while (game != null && game.Progress.IsPlaying) Tap(game);
+        Host.Run(20f);
     }
 
     public static object Call(object target, string method, params object[] args)

@@ -1,0 +1,42 @@
+using UnityEngine;
+using Xunit;
+
+public class J12_FinishTests
+{
+    [Fact]
+    public void Completed_level_saves_awards_followers_unlocks_the_next_and_shows_the_result()
+    {
+        Support.Start();
+        var game = Support.Play("Level01");
+
+        Support.PlayOut(game);
+
+        var level = Support.Level("Level01");
+        Assert.True(level.IsCompleted);
+        Assert.Equal(1, PlayerPrefs.GetInt("User.Player.Levels.Level01.Wins"));
+        Assert.Equal(level.Config.levelLikes.GetFollowersAward(level.Data.Raiting, 0), User.Player.Inventory.Followers.Count);
+        Assert.IsType<LevelResultViewController>(Support.Top);
+        Assert.False(game);
+
+        Support.Find<LevelResultViewController>().OnContinueBtn();
+        Host.Run(1f);
+
+        Assert.True(Support.Find<MainMenuViewController>().IsVisible);
+        Assert.True(Support.Level("Level02").IsUnlocked);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void Failed_level_goes_back_to_the_briefing()
+    {
+        Support.Start();
+        var game = Support.Play("Level01");
+
+        game.QuitGame();
+        Host.Run(3f);
+
+        Assert.False(Support.Level("Level01").IsCompleted);
+        Assert.Equal(1, Support.Level("Level01").Data.Attempts);
+        Assert.IsType<LevelDescriptionViewController>(Support.Top);
+    }
+}
