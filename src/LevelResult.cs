@@ -8,6 +8,7 @@ public class LevelResult
         this.IsCompleted = isCompleted;
         this.Score = score;
         this.TasksStates = tasksStates;
+        this.FollowersAward = isCompleted ? level.Config.levelLikes.GetFollowersAward(Rating, level.Data.Raiting) : 0;
     }
 
     public Level Level { get; private set; }
@@ -18,9 +19,9 @@ public class LevelResult
     /// </summary>
     public int Rating { get { return this.Level.Config.levelLikes.GetRaiting(Score); } }
     /// <summary>
-    /// The award depends on the new rating compared with the stored one, and it is 0 for failed
-    /// levels.
+    /// The award depends on the new rating compared with the one stored before this result was
+    /// saved, and it is 0 for failed levels.
     /// </summary>
-    public int FollowersAward { get { return IsCompleted ? this.Level.Config.levelLikes.GetFollowersAward(Rating, this.Level.Data.Raiting) : 0; } }
+    public int FollowersAward { get; private set; }
     public List<bool> TasksStates { get; private set; }
 }
