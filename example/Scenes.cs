@@ -108,7 +108,7 @@ public static class Scenes
 
         shots.shopItemController = Item(shots, "Shop/ShotsPack");
         shots.freeShotCtrl = Item(shots, "Shop/ShotsRewarded");
-        Part<FreeShotController>(shots, "FreeShot");
+        shots.freeShotController = Part<FreeShotController>(shots, "FreeShot");
 
         shop.walletController = Wallet(shop);
         shop.shopItems = new List<ShopItem> { Resources.Load<ShopItem>("Shop/Wallet100"), Resources.Load<ShopItem>("Shop/WalletRewarded") };

@@ -21,10 +21,10 @@ public class FreeShotController : MonoBehaviour {
 		if(!AdvService.Instance.IsRewardedVideoAvailable)
 			return;
 
-		 AdvService.Instance.ShowRewardedVideo(OnRewardedVideoFinished);
 		 // Game audio is muted while the video plays and restored in the callback whether or not
 		 // it was shown.
 		 AudioListener.pause = true;
+		 AdvService.Instance.ShowRewardedVideo(OnRewardedVideoFinished);
 	}
 
 	private void OnRewardedVideoFinished(bool videoWasShown) {

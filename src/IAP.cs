@@ -56,10 +56,10 @@ public class IAPService : ScriptableObject {
     }
 
     public void RestorePurchases(Player player, System.Action<bool> callback) {
-        if (callback != null)
-            callback(true);
         this.player = player;
         IAP.restoreCompletedTransactions(RestorePurchase);
+        if (callback != null)
+            callback(true);
     }
 
     void RestoreTransactionsFinishHandler() {

@@ -23,6 +23,7 @@ public class QuitGameViewController: UIViewController
     public void InitWithGame(Game game, Action<bool> callback)
     {
         quitCallBack = callback;
+        IsQuit = false;
 
         likesDescriptionText.text = game.currentLevel.Config.LikesTargetDescription;
 

@@ -13,10 +13,12 @@ public class ShotsViewController: UIViewController
 
     public ShopItemController shopItemController;
     public ShopItemController freeShotCtrl;
+    public FreeShotController freeShotController;
 
     public override void ViewWillAppear()
     {
         freeShotCtrl.Init(User.Player);
+        freeShotController.Init();
         shopItemController.Init(User.Player);
         base.ViewWillAppear();
     }

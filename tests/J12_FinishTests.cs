@@ -25,18 +25,4 @@ public class J12_FinishTests
         Assert.True(Support.Level("Level02").IsUnlocked);
         Assert.Empty(Host.Errors);
     }
-
-    [Fact]
-    public void Failed_level_goes_back_to_the_briefing()
-    {
-        Support.Start();
-        var game = Support.Play("Level01");
-
-        game.QuitGame();
-        Host.Run(3f);
-
-        Assert.False(Support.Level("Level01").IsCompleted);
-        Assert.Equal(1, Support.Level("Level01").Data.Attempts);
-        Assert.IsType<LevelDescriptionViewController>(Support.Top);
-    }
 }

@@ -66,12 +66,24 @@ public static class Support
     }
 
     /// <summary>
-    /// Taps until the steps run out, then lets the finish run.
+    /// Taps until the steps run out, then runs until the game has handed over to the result (and
+    /// its Continue is up) or to the briefing.
     /// </summary>
     public static void PlayOut(Game game)
     {
-        while (game != null && game.Progress.IsPlaying) Tap(game);
-        Host.Run(20f);
+        while (game.Progress.IsPlaying) Tap(game);
+        for (int i = 0; i < 3000 && game; i++) Host.RunFrame();
+        Host.Run(12f);
+    }
+
+    /// <summary>
+    /// Unlocks a level as its predecessor's completion would, and closes the dialogs it brings.
+    /// </summary>
+    public static void Unlock(string levelId)
+    {
+        Level(levelId).Unlock();
+        Host.Run(0.2f);
+        while (Top.isDialog) { Top.Back(); Host.Run(0.2f); }
     }
 
     public static object Call(object target, string method, params object[] args)

@@ -1,0 +1,61 @@
+using UnityEngine;
+using Xunit;
+
+public class J14_PauseQuitTests
+{
+    [Fact]
+    public void Quit_dialog_pauses_the_game_resume_unpauses_and_quit_ends_it()
+    {
+        Support.Start();
+        var game = Support.Play("Level01");
+        var view = Support.Find<GameViewController>();
+
+        view.Back();
+        Host.Run(0.2f);
+        var dialog = Assert.IsType<QuitGameViewController>(Support.Top);
+        Assert.Equal("Get 30 likes", dialog.likesDescriptionText.text);
+        Assert.Same(dialog.statusFailed, dialog.likesStatusImage.sprite);
+        Assert.Equal(0, Time.timeScale);
+        Host.Press(game.cupController.balls[0].transform.position);
+        Host.Run(1f);
+        Assert.Equal(10, game.Progress.Steps);
+
+        dialog.OnResumeBtn();
+        Host.Run(0.2f);
+        Assert.Same(view, Support.Top);
+        Assert.Equal(1, Time.timeScale);
+        Support.Tap(game);
+        Assert.Equal(9, game.Progress.Steps);
+
+        view.OnQuitBtn();
+        Host.Run(0.2f);
+        dialog.OnQuitBtn();
+        Host.Run(3f);
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(game);
+        Assert.Equal(1, Support.Level("Level01").Data.Attempts);
+        Assert.IsType<LevelDescriptionViewController>(Support.Top);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void Back_key_on_the_dialog_resumes_even_after_an_earlier_quit()
+    {
+        Support.Start();
+        Support.Play("Level01");
+        Support.Find<GameViewController>().Back();
+        Host.Run(0.2f);
+        Support.Find<QuitGameViewController>().OnQuitBtn();
+        Host.Run(3f);
+        Support.Play("Level01");
+
+        Support.Find<GameViewController>().Back();
+        Host.Run(0.2f);
+        Host.ReleaseKey(KeyCode.Escape);
+        Host.Run(0.5f);
+
+        Assert.Equal(1, Support.Level("Level01").Data.Attempts);
+        Assert.IsType<GameViewController>(Support.Top);
+        Assert.Equal(1, Time.timeScale);
+    }
+}

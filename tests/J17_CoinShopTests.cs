@@ -1,0 +1,36 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class J17_CoinShopTests
+{
+    [Fact]
+    public void Shop_shows_the_balance_an_unpaid_pack_adds_nothing_and_a_video_adds_coins()
+    {
+        Support.Start();
+        IAP.AddProduct(new IAPProduct { productId = "coins_100", price = "$0.99" });
+        var main = Support.Find<MainMenuViewController>();
+        main.walletController.OnAddMoneyBtn();
+        Host.Run(0.2f);
+
+        var shop = Support.Find<ShopViewController>();
+        Assert.Same(shop, Support.Top);
+        Assert.Equal("30", shop.walletController.balanceText.text);
+        var items = shop.contentView.GetComponentsInChildren<ShopItemController>();
+        var pack = items.Single(c => c.shopItem is WalletShopItem);
+        Assert.True(pack.buyButton.enabled);
+
+        pack.OnBuyBtnPressed();
+        Host.Run(0.2f);
+        Assert.Equal("30", shop.walletController.balanceText.text);
+        Assert.Same(shop, Support.Top);
+
+        items.Single(c => c.shopItem is WalletRewardedShopItem).OnBuyBtnPressed();
+        Host.Run(0.2f);
+        Assert.Equal("35", shop.walletController.balanceText.text);
+        Assert.Equal("35", main.walletController.balanceText.text);
+        Assert.Equal(35, PlayerPrefs.GetInt("Player.Wallet.Virtual.Amount"));
+        Assert.Same(shop, Support.Top);
+        Assert.Empty(Host.Errors);
+    }
+}

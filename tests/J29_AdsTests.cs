@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.Advertisements;
+using Xunit;
+
+public class J29_AdsTests
+{
+    [Fact]
+    public void Ads_start_show_on_the_briefing_while_on_and_rewarded_videos_report_watched()
+    {
+        Support.Start();
+        Assert.True(Advertisement.isInitialized);
+
+        Support.Find<LevelDescriptionViewController>().InitWithLevel(Support.Level("Level01"));
+        Host.Run(0.5f);
+        Assert.Equal(1, Advertisement.ShownCount);
+
+        bool watched = false;
+        AdvService.Instance.ShowRewardedVideo(w => watched = w);
+        Assert.True(watched);
+    }
+}
