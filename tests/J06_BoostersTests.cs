@@ -8,9 +8,7 @@ public class J06_BoostersTests
     public void Booster_bought_for_coins_is_selected_toggles_and_is_spent_into_the_cup_at_start()
     {
         Support.Start();
-        var brief = Support.Find<LevelDescriptionViewController>();
-        brief.InitWithLevel(Support.Level("Level01"));
-        Host.Run(0.2f);
+        var brief = Support.Brief("Level01");
         var brush = brief.boostersController.GetComponentsInChildren<BoosterController>()[0];
         var item = User.Player.Inventory.GetConsumableItem("Brush");
 

@@ -6,8 +6,6 @@ public class J08_SecondsLevelTests
 {
     static int Effects(string name) { return Object.FindObjectsOfType<AutoDestroy>().Count(e => e.name == name + "(Clone)"); }
 
-    static void RunUntilSteps(Game game, int steps) { for (int i = 0; i < 3000 && game.Progress.Steps != steps; i++) Host.RunFrame(); }
-
     [Fact]
     public void Seconds_count_down_one_a_second_with_ticks_then_time_is_over_and_play_ends_at_0()
     {
@@ -15,7 +13,7 @@ public class J08_SecondsLevelTests
         Support.Unlock("Level02");
         var game = Support.Play("Level02");
         var view = Support.Find<GameViewController>();
-        RunUntilSteps(game, 25);
+        Support.RunUntil(() => game.Progress.Steps == 25);
         var start = Time.time;
 
         Host.Run(2.5f);
@@ -24,7 +22,7 @@ public class J08_SecondsLevelTests
         Assert.Equal(1, Effects("TimeTickEffect"));
         Assert.Equal(0, Effects("TimeIsOverEffect"));
 
-        RunUntilSteps(game, 5);
+        Support.RunUntil(() => game.Progress.Steps == 5);
         Assert.InRange(Time.time - start, 19.9f, 20.1f);
         Host.RunFrame();
         Assert.Equal(1, Effects("TimeIsOverEffect"));

@@ -33,7 +33,7 @@ public class J09_TasksTests
         Assert.True(game.Progress.Steps > 0);
 
         var result = Support.Find<LevelResultViewController>();
-        for (int i = 0; i < 2000 && !result.IsVisible; i++) Host.RunFrame();
+        Support.RunUntil(() => result.IsVisible);
         Assert.True(Support.Level("Level03").IsCompleted);
         Assert.Same(result, Support.Top);
         Assert.Empty(Host.Errors);

@@ -10,7 +10,7 @@ public class J15_ResultTests
         var game = Support.Play("Level01");
         while (game.Progress.IsPlaying) Support.Tap(game);
         var result = Support.Find<LevelResultViewController>();
-        for (int i = 0; i < 2000 && !result.IsVisible; i++) Host.RunFrame();
+        Support.RunUntil(() => result.IsVisible);
         var score = Support.Level("Level01").Data.Highscores;
         var rating = Support.Level("Level01").Data.Raiting;
         Assert.Equal("Level01", result.titleText.text);

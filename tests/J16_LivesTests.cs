@@ -9,9 +9,7 @@ public class J16_LivesTests
         Support.Start();
         var lives = User.Player.Inventory.Lives;
         for (int i = 0; i < 10; i++) lives.SpendLife();
-        var brief = Support.Find<LevelDescriptionViewController>();
-        brief.InitWithLevel(Support.Level("Level01"));
-        Host.Run(0.2f);
+        var brief = Support.Brief("Level01");
         brief.OnPlayBtn();
         Host.Run(0.2f);
 

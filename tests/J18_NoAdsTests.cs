@@ -28,8 +28,7 @@ public class J18_NoAdsTests
         Assert.NotEmpty(PlayerPrefs.GetString("Settings.Advertisement"));
 
         Advertisement.ClearShown();
-        Support.Find<LevelDescriptionViewController>().InitWithLevel(Support.Level("Level01"));
-        Host.Run(0.2f);
+        Support.Brief("Level01");
         Assert.Empty(Advertisement.ShownZones);
         Assert.Empty(Host.Errors);
     }

@@ -11,7 +11,7 @@ public class J21_BonusHelpTests
         Assert.Same(bonus, Support.Top);
         Assert.True(bonus.newBonusTitle.enabled);
         Assert.Equal("Brush", bonus.titleText.text);
-        while (Support.Top.isDialog) { Support.Top.Back(); Host.Run(0.2f); }
+        Support.CloseDialogs();
 
         Support.Find<MainMenuViewController>().OnHelpBtn();
         Host.Run(0.2f);

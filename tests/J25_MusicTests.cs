@@ -12,10 +12,8 @@ public class J25_MusicTests
         Assert.Same(view.inMenuMusic, music.clip);
         Assert.True(music.isPlaying);
 
-        Support.Find<LevelDescriptionViewController>().InitWithLevel(Support.Level("Level01"));
-        Host.Run(0.2f);
-        Support.Find<LevelDescriptionViewController>().OnPlayBtn();
-        for (int i = 0; i < 1000 && !view.IsVisible; i++) Host.RunFrame();
+        Support.Brief("Level01").OnPlayBtn();
+        Support.RunUntil(() => view.IsVisible);
         Host.Run(0.5f);
         Assert.InRange(music.volume, 0.1f, 0.9f);
         Assert.Same(view.inMenuMusic, music.clip);

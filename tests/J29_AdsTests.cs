@@ -10,8 +10,7 @@ public class J29_AdsTests
         Support.Start();
         Assert.True(Advertisement.isInitialized);
 
-        Support.Find<LevelDescriptionViewController>().InitWithLevel(Support.Level("Level01"));
-        Host.Run(0.5f);
+        Support.Brief("Level01");
         Assert.Equal(1, Advertisement.ShownCount);
 
         bool watched = false;

@@ -36,7 +36,20 @@ public static class Support
         Scenes.Register();
         Application.LoadLevel(Scenes.Initialization);
         Host.Run(1.5f);
-        while (closeDialogs && Top.isDialog) { Top.Back(); Host.Run(0.2f); }
+        if (closeDialogs) CloseDialogs();
+    }
+
+    /// <summary>
+    /// Runs frames until the condition holds, 100 s of game time at most.
+    /// </summary>
+    public static void RunUntil(System.Func<bool> done)
+    {
+        for (int i = 0; i < 3000 && !done(); i++) Host.RunFrame();
+    }
+
+    public static void CloseDialogs()
+    {
+        while (Top.isDialog) { Top.Back(); Host.Run(0.2f); }
     }
 
     public static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
@@ -45,14 +58,20 @@ public static class Support
 
     public static Level Level(string id) { return User.Player.GameScenario.GetLevelById(id); }
 
+    public static LevelDescriptionViewController Brief(string levelId)
+    {
+        var brief = Find<LevelDescriptionViewController>();
+        brief.InitWithLevel(Level(levelId));
+        Host.Run(0.2f);
+        return brief;
+    }
+
     /// <summary>
     /// Opens the level's briefing, presses Play and runs until the game screen is up.
     /// </summary>
     public static Game Play(string levelId)
     {
-        Find<LevelDescriptionViewController>().InitWithLevel(Level(levelId));
-        Host.Run(0.2f);
-        Find<LevelDescriptionViewController>().OnPlayBtn();
+        Brief(levelId).OnPlayBtn();
         Host.Run(4f);
         return Find<Game>();
     }
@@ -72,7 +91,7 @@ public static class Support
     public static void PlayOut(Game game)
     {
         while (game.Progress.IsPlaying) Tap(game);
-        for (int i = 0; i < 3000 && game; i++) Host.RunFrame();
+        RunUntil(() => !game);
         Host.Run(12f);
     }
 
@@ -83,7 +102,7 @@ public static class Support
     {
         Level(levelId).Unlock();
         Host.Run(0.2f);
-        while (Top.isDialog) { Top.Back(); Host.Run(0.2f); }
+        CloseDialogs();
     }
 
     public static object Call(object target, string method, params object[] args)
