@@ -55,10 +55,12 @@ public class Ball : MonoBehaviour
 
     /// <summary>
     /// The balls within emissionRadius of this one, itself left out, that CheckEmission accepts.
+    /// A ball that the combo has not activated hands it on to nobody.
     /// </summary>
     public virtual List<Ball> GetEmissionBalls()
     {
         var list = new List<Ball>();
+        if (!isActivated) return list;
         var position = GoTransform.position;
         foreach (var collider in Physics2D.OverlapCircleAll(new Vector2(position.x, position.y), emissionRadius))
         {

@@ -166,10 +166,11 @@ public class Game : MonoBehaviour
 
     /// <summary>
     /// Finishing waits while a combo is running, because OnComboFinish calls this again afterwards.
+    /// A game that has already ended is not finished again.
     /// </summary>
     private void FinishThisGame()
     {
-        if (combo.IsActive) return;
+        if (isGameover || combo.IsActive) return;
 
         if (Progress.IsCompleted)
         {
@@ -273,7 +274,7 @@ public class Game : MonoBehaviour
     {
         // Touches are ignored during a pause, during a combo, on balls that are already activated,
         // and after play has ended.
-        if (isPaused || ball.isActivated || combo.IsActive) return;
+        if (isGameover || isPaused || ball.isActivated || combo.IsActive) return;
         if (!Progress.IsPlaying) return;
 
         StartCombo(ball);

@@ -38,14 +38,13 @@ public class MainMenuViewController: UIViewController
         walletController.Init(User.Player);
         botomPanelController.Init(User.Player, navigationController);
 
-        // The handler is attached before the scenario update, so level changes raised by that
-        // update refresh the UI.
+        // The handlers are attached before the scenario update, so level and episode changes
+        // raised by that update refresh the UI.
         gameScenario.levelStateUpdated += UpdateValues;
+        gameScenario.episodeStateUpdated += EpisodeStateUpdatedHandler;
         // Unlocks are re-evaluated against the current follower count each time the menu appears.
         gameScenario.Update(User.Player.Inventory.Followers.Count);
         UpdateValues(gameScenario);
-
-        gameScenario.episodeStateUpdated += EpisodeStateUpdatedHandler;
 
         levelTableController.onLevelSelected += OnLevelSelected;
         levelTableController.onEpisodeSelected += OpenEpisodeAvailableDialog;

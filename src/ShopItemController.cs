@@ -73,7 +73,7 @@ public class ShopItemController : MonoBehaviour {
 			if(shopViewController != null) {
 				shopViewController.Init(r.Price, success => {
 					if(success) {
-						shopItem.BeginBuy(User.Player, OnReceipt);
+						OnBuyBtnPressed();
 					}
 				});
 			}

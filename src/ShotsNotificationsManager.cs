@@ -65,8 +65,6 @@ public class ShotsNotificationsManager : MonoBehaviour {
         var now = DateTime.UtcNow;
 
         var seconds = (long)(lastDate - now).TotalSeconds;
-        
-        seconds = 10;
 
         NotifictionID = EtceteraAndroid.scheduleNotification(seconds, "My Selfie Story", NotificationText);
        

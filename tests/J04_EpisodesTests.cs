@@ -41,4 +41,14 @@ public class J04_EpisodesTests
         Assert.Equal(0, PlayerPrefs.GetInt("Player.Wallet.Virtual.Amount"));
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void First_start_makes_episode_1_available_and_opens_it()
+    {
+        Support.Start();
+
+        var events = Analytics.Events.Select(e => e.name).ToList();
+        Assert.Contains("Episode1_Available", events);
+        Assert.Contains("Episode1_Unlocked", events);
+    }
 }

@@ -14,10 +14,13 @@ public class J11_SpecialBallsTests
         painter.config.colorSprites = new List<BallColorSprite>();
         var green = Support.Ball<Ball>(BallColor.Green, 1);
         var yellow = Support.Ball<Ball>(BallColor.Yellow, -1);
+        var beyondGreen = Support.Ball<Ball>(BallColor.Green, 2);
 
         var combo = Support.Play(painter);
 
         Assert.Equal(new List<Ball> { painter }, combo.ActivatedBalls);
+        Assert.DoesNotContain(beyondGreen, combo.Balls);
+        Assert.Equal(BallColor.Green, beyondGreen.ballColor);
         Assert.Equal(BallColor.Red, green.ballColor);
         Assert.Equal(BallColor.Red, yellow.ballColor);
         Assert.Equal(painter.score, combo.Score);

@@ -30,7 +30,12 @@ public class J14_PauseQuitTests
         view.OnQuitBtn();
         Host.Run(0.2f);
         dialog.OnQuitBtn();
-        Host.Run(3f);
+        Host.Run(0.2f);
+        var score = game.Progress.Score;
+        Support.Tap(game);
+        Assert.Equal(9, game.Progress.Steps);
+        Assert.Equal(score, game.Progress.Score);
+        Host.Run(2f);
         Assert.Equal(1, Time.timeScale);
         Assert.False(game);
         Assert.Equal(1, Support.Level("Level01").Data.Attempts);
@@ -57,5 +62,23 @@ public class J14_PauseQuitTests
         Assert.Equal(1, Support.Level("Level01").Data.Attempts);
         Assert.IsType<GameViewController>(Support.Top);
         Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void Seconds_level_quit_in_its_last_second_goes_back_to_the_briefing_without_play_on()
+    {
+        Support.Start();
+        Support.Unlock("Level02");
+        var game = Support.Play("Level02");
+        Support.RunUntil(() => game.Progress.Steps == 1);
+
+        Support.Find<GameViewController>().OnQuitBtn();
+        Host.Run(0.2f);
+        Support.Find<QuitGameViewController>().OnQuitBtn();
+        Host.Run(3f);
+
+        Assert.False(game);
+        Assert.IsType<LevelDescriptionViewController>(Support.Top);
+        Assert.False(Support.Find<PlayOnViewController>().IsVisible);
     }
 }

@@ -16,7 +16,8 @@ public class J23_NotificationsTests
         Host.SetFocus(false);
 
         Assert.Equal(2, EtceteraAndroid.Notifications.Count);
-        Assert.InRange(EtceteraAndroid.Notifications.Max(n => n.secondsFromNow), 59 * 60, 60 * 60);
+        Assert.InRange(EtceteraAndroid.Notifications.Single(n => n.text == "Hey full lives").secondsFromNow, 8 * 20 * 60 - 60, 8 * 20 * 60);
+        Assert.InRange(EtceteraAndroid.Notifications.Single(n => n.text != "Hey full lives").secondsFromNow, 59 * 60, 60 * 60);
 
         Host.SetFocus(true);
 
