@@ -131,6 +131,12 @@ public static class Scenes
 
         Effects();
         foreach (var o in toFill.ToArray()) Fill(o);
+        // as a row of a scroll view: on screen, its photo on the default sprite until the large one loads
+        foreach (var row in new[] { list.listItemPrefab, timeList.listItemPrefab })
+        {
+            row.transform.position = new Vector3(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2, 0);
+            row.photoImage.sprite = row.defaultSprite;
+        }
         foreach (var p in prefabs) Host.MarkPrefab(p);
     }
 

@@ -29,6 +29,10 @@ public class J03_MainMenuTests
         Assert.Equal("Episode 2", header.episodeNum.text);
         Assert.True(header.lockedView.activeSelf);
         Assert.Equal(new[] { true, false, false, false }, main.levelListController.listItems.Select(i => i.gameObject.activeSelf));
+        Host.Run(0.2f);
+        var row = main.levelListController.listItems[0];
+        Assert.True(row.ratingImage.gameObject.activeSelf && row.photoImage.gameObject.activeSelf);
+        Assert.Same(Resources.Load<Sprite>(Support.Level("Level01").Config.LargeImagePath), row.photoImage.sprite);
         Assert.False(main.levelListController.noPicturesView.activeSelf);
         var time = main.timeLevelListController;
         Assert.True(time.noPicturesView.activeSelf && time.availableTimeLevelMarker.activeSelf);

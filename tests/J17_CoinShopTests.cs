@@ -8,7 +8,6 @@ public class J17_CoinShopTests
     public void Shop_shows_the_balance_an_unpaid_pack_adds_nothing_and_a_video_adds_coins()
     {
         Support.Start();
-        IAP.AddProduct(new IAPProduct { productId = "coins_100", price = "$0.99" });
         var main = Support.Find<MainMenuViewController>();
         main.walletController.OnAddMoneyBtn();
         Host.Run(0.2f);
@@ -19,6 +18,7 @@ public class J17_CoinShopTests
         var items = shop.contentView.GetComponentsInChildren<ShopItemController>();
         var pack = items.Single(c => c.shopItem is WalletShopItem);
         Assert.True(pack.buyButton.enabled);
+        Assert.Equal("$0.99", pack.priceView.amountText.text);
 
         pack.OnBuyBtnPressed();
         Host.Run(0.2f);

@@ -8,7 +8,6 @@ public class J18_NoAdsTests
     public void Unpaid_no_ads_keeps_ads_and_a_paid_one_turns_them_off()
     {
         Support.Start();
-        IAP.AddProduct(new IAPProduct { productId = "no_ads", price = "$1.99" });
         var panel = Support.Find<MainMenuViewController>().botomPanelController;
         panel.OnNoAdsBtn();
         Host.Run(0.2f);

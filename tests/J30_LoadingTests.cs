@@ -7,7 +7,6 @@ public class J30_LoadingTests
     public void Overlay_is_up_while_the_store_works_and_back_does_not_close_it()
     {
         Support.Start();
-        IAP.AddProduct(new IAPProduct { productId = "no_ads", price = "$1.99" });
         Support.Find<MainMenuViewController>().botomPanelController.OnNoAdsBtn();
         Host.Run(0.2f);
         var noAds = Support.Find<NoAdsViewController>();

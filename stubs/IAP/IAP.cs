@@ -1,4 +1,4 @@
-// Stand-in for the Prime31 IAP combo billing plugin: a store that knows no product, is never paid and owns nothing unless a test says so.
+// Stand-in for the Prime31 IAP combo billing plugin: a store that knows this game's two products, is never paid and owns nothing unless a test says so.
 using System;
 using System.Collections.Generic;
 
@@ -14,7 +14,12 @@ public class IAPProduct
 
 public static class IAP
 {
-    static readonly Dictionary<string, IAPProduct> products = new Dictionary<string, IAPProduct>();
+    // This game's catalogue: the products that the shop items of IAPService.json name.
+    static readonly Dictionary<string, IAPProduct> products = new Dictionary<string, IAPProduct>
+    {
+        { "coins_100", new IAPProduct { productId = "coins_100", title = "100 coins", price = "$0.99" } },
+        { "no_ads", new IAPProduct { productId = "no_ads", title = "No ads", price = "$1.99" } },
+    };
     static readonly HashSet<string> paid = new HashSet<string>();
     static readonly List<string> owned = new List<string>();
 
@@ -63,16 +68,13 @@ public static class IAP
 
     // ---- Test-only calls; no start, setting or example uses them. ----
 
-    /// <summary>For tests: the store knows this product (keyed by productId).</summary>
-    public static void AddProduct(IAPProduct product) { products[product.productId] = product; }
     /// <summary>For tests: purchases of this product id succeed.</summary>
     public static void MarkPaid(string productId) { paid.Add(productId); }
     /// <summary>For tests: restoring reports this product id.</summary>
     public static void MarkOwned(string productId) { if (!owned.Contains(productId)) owned.Add(productId); }
-    /// <summary>For tests: no product, nothing paid or owned, not initialized.</summary>
+    /// <summary>For tests: the catalogue only, nothing paid or owned, not initialized.</summary>
     public static void Reset()
     {
-        products.Clear();
         paid.Clear();
         owned.Clear();
         Key = null;
