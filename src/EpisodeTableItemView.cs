@@ -19,10 +19,11 @@ public class EpisodeTableItemView : MonoBehaviour
 	public void Setup(Episode episode) {
 		this.episode = episode;
 
-		// This is the fallback format, but the out parameter overwrites it even when the term is
-		// not found.
-		string EpisodeNumString = "Episode {0}";
-		I2.Loc.LocalizationManager.TryGetTermTranslation(episodeNumTerm, out EpisodeNumString);
+		// The fallback format is kept when the term is not found.
+		string EpisodeNumString;
+		if (!I2.Loc.LocalizationManager.TryGetTermTranslation(episodeNumTerm, out EpisodeNumString)) {
+			EpisodeNumString = "Episode {0}";
+		}
 		episodeNum.text = string.Format(EpisodeNumString, episode.Config.episodeID.ToString());
 		episodeTitle.text = episode.Config.Title;
 		gameObject.SetActive(true);

@@ -31,8 +31,9 @@ public class Game : MonoBehaviour
         {
             if (currentLevel.Config.type == LevelType.Taps)
             {
-                string stepsFormat = "Taps: {0}";
-                I2.Loc.LocalizationManager.TryGetTermTranslation("TapsLeft", out stepsFormat);
+                string stepsFormat;
+                if (!I2.Loc.LocalizationManager.TryGetTermTranslation("TapsLeft", out stepsFormat))
+                    stepsFormat = "Taps: {0}";
                 return string.Format(stepsFormat, Progress.Steps);
             }
             else
@@ -45,8 +46,9 @@ public class Game : MonoBehaviour
                         t.Minutes.ToString("D2").Replace("-", string.Empty),
                         t.Seconds.ToString("D2").Replace("-", string.Empty));
                 
-                string secondsFormat = "{0}";
-                I2.Loc.LocalizationManager.TryGetTermTranslation("SecondsLeft", out secondsFormat);
+                string secondsFormat;
+                if (!I2.Loc.LocalizationManager.TryGetTermTranslation("SecondsLeft", out secondsFormat))
+                    secondsFormat = "{0}";
                 return string.Format(secondsFormat, finishTime);
             }
         }

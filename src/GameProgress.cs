@@ -73,15 +73,13 @@ public class GameProgress
 
     public void AddScore(int value)
     {
-        // The rating is read before the score is added, so onRatingChanged reports a rating change
-        // one AddScore call late.
-        var oldRating = RatingIndex;
         Score += value;
+        var newRating = RatingIndex;
 
-        if(oldRating != lastRating)
+        if(newRating != lastRating)
         {
-            if (onRatingChanged != null) onRatingChanged(oldRating);
-            lastRating = oldRating;
+            if (onRatingChanged != null) onRatingChanged(newRating);
+            lastRating = newRating;
         }
 
         if (onScoreChanged != null) onScoreChanged(this, Score);

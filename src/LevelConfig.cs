@@ -83,8 +83,10 @@ public class LevelConfig : ScriptableObject {
 
             string translation = string.Empty;
             string termStepsKey = type == LevelType.Taps ? "InTapsStep" : "InSecondsStep";
-            translation = string.Empty;
-            I2.Loc.LocalizationManager.TryGetTermTranslation(termStepsKey, out translation);
+            if (!I2.Loc.LocalizationManager.TryGetTermTranslation(termStepsKey, out translation))
+            {
+                translation = string.Empty;
+            }
 
             // Example: "Get 100 likes" followed by the steps term formatted with stepsCount.
             return LikesTargetDescription + " " + string.Format(translation, this.stepsCount);
@@ -199,7 +201,7 @@ public class LevelConfig : ScriptableObject {
     }
 
     /// <summary>
-    /// Picks a color by weight. Brown comes back only when spawnBallColors is empty.
+    /// Picks a color by weight. Brown comes back only when no color has weight.
     /// </summary>
     public BallColor RandomColor
     {
@@ -214,7 +216,7 @@ public class LevelConfig : ScriptableObject {
             int random = UnityEngine.Random.Range(0, maxWeight);
             foreach (SpawnBallColor sbc in spawnBallColors)
             {
-                if ((random - sbc.weight) > 0)
+                if ((random - sbc.weight) >= 0)
                 {
                     random -= sbc.weight;
                 }

@@ -70,9 +70,10 @@ public class Money {
         get {
             if (string.IsNullOrEmpty(amountText)) {
                 if (amount == 0) {
-                    string resultAmountText="Free";
+                    string resultAmountText;
                     string freeTag = string.Format("Free", currencyCode);
-                    I2.Loc.LocalizationManager.TryGetTermTranslation(freeTag, out resultAmountText);
+                    if (!I2.Loc.LocalizationManager.TryGetTermTranslation(freeTag, out resultAmountText))
+                        resultAmountText = "Free";
                     return resultAmountText;
                 }
                 else return amount.ToString();

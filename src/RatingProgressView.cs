@@ -71,5 +71,6 @@ public class RatingProgressView : MonoBehaviour
 				break;
 			}
 		}
+		RectTransform.localScale = Vector3.one;
 	}
 }

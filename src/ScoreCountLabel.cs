@@ -39,6 +39,7 @@ public class ScoreCountLabel : MonoBehaviour
             dec.transform.position = hundred.transform.position;
         }
         else {
+            hundred.enabled = true;
             hundred.sprite = numbersSprites[(score % 1000) / 100];
             Vector3 decPos = dec.transform.position;
             decPos.x = hundred.bounds.max.x;
@@ -54,6 +55,7 @@ public class ScoreCountLabel : MonoBehaviour
             single.transform.position = hundred.transform.position;
         }
         else {
+            dec.enabled = true;
             dec.sprite = numbersSprites[(score % 100) / 10];
             Vector3 singlePos = single.transform.position;
             singlePos.x = dec.bounds.max.x;
@@ -64,17 +66,17 @@ public class ScoreCountLabel : MonoBehaviour
     }
 
     /// <summary>
-    /// Shifts the helper left by the width of the leading visible digits so the number stays
-    /// centred.
+    /// Places the helper left of its origin by the width of the leading visible digits so the
+    /// number stays centred.
     /// </summary>
     void Centering() {
         if (hundred.enabled)
         {
-            centerHelper.localPosition += Vector3.left * (dec.bounds.size.x + hundred.bounds.size.x);
+            centerHelper.localPosition = Vector3.left * (dec.bounds.size.x + hundred.bounds.size.x);
         }
         else if (dec.enabled)
         {
-            centerHelper.localPosition += Vector3.left * (dec.bounds.size.x);
+            centerHelper.localPosition = Vector3.left * (dec.bounds.size.x);
         }
         else
         {

@@ -3,6 +3,7 @@ using UnityEngine;
 using MiniJSON;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 
 
@@ -15,7 +16,13 @@ public class TimeEpisode : ILevelOwner {
         var te = new TimeEpisode();
         te.Owner = scenario;
         te.Config = config;
-        te.UpdatedTime = DateTime.Parse(PlayerPrefs.GetString("User.Player.TimeEpisodeUpdated.Time",DateTime.UtcNow.ToString()));
+        // Saved in the round-trip format, which reads the same in every culture; a time saved
+        // before that is in the device's culture.
+        string savedTime = PlayerPrefs.GetString("User.Player.TimeEpisodeUpdated.Time", DateTime.UtcNow.ToString("o"));
+        DateTime time;
+        if (!DateTime.TryParseExact(savedTime, "o", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out time))
+            time = DateTime.Parse(savedTime);
+        te.UpdatedTime = time;
         var list = new List<Level>();
             
 
@@ -106,7 +113,7 @@ public class TimeEpisode : ILevelOwner {
         }
         private set {            
             updatedTime = value;
-            PlayerPrefs.SetString("User.Player.TimeEpisodeUpdated.Time", updatedTime.ToString());
+            PlayerPrefs.SetString("User.Player.TimeEpisodeUpdated.Time", updatedTime.ToString("o"));
         }
     }
 

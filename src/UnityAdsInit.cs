@@ -8,8 +8,11 @@ public class UnityAdsInit : MonoBehaviour {
 
 	private string AppId {
 		get {
-			// The Android id is returned on every platform, so iosAppId is never read here.
+#if UNITY_IOS
+			return iosAppId;
+#else
 			return androidAppId;
+#endif
 		}
 	}
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Each life slot stores the time it becomes usable again. A time in the past means the life is
@@ -17,7 +18,7 @@ public class Life
 		}
 		private set {
 			this.availableTime = value;
-			PlayerPrefs.SetString("Lives." + this.index + ".availableTime", this.availableTime.ToString());
+			PlayerPrefs.SetString("Lives." + this.index + ".availableTime", this.availableTime.ToString("o"));
 		}
 	}
 
@@ -25,8 +26,13 @@ public class Life
 
 	public static Life LoadFromPrefs(int id) {
 		// A slot with no saved time defaults to now, so new players start with every life
-		// available.
-		DateTime availableTime = DateTime.Parse(PlayerPrefs.GetString("Lives." + id + ".availableTime", DateTime.UtcNow.ToString()));
+		// available. Times are saved in the round-trip format, which reads the same in every
+		// culture; a time saved before that is in the device's culture.
+		string savedTime = PlayerPrefs.GetString("Lives." + id + ".availableTime", DateTime.UtcNow.ToString("o"));
+		DateTime availableTime;
+		if (!DateTime.TryParseExact(savedTime, "o", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out availableTime)) {
+			availableTime = DateTime.Parse(savedTime);
+		}
 		return new Life () {
 			index = id,
 			AvailableTime = availableTime

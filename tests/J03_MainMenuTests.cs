@@ -38,4 +38,16 @@ public class J03_MainMenuTests
         Assert.True(time.noPicturesView.activeSelf && time.availableTimeLevelMarker.activeSelf);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void Episode_header_keeps_its_own_format_when_the_language_lacks_the_term()
+    {
+        Support.Start();
+        Host.RegisterResource("I2Languages", new TextAsset("{}"));
+        var header = Support.Find<MainMenuViewController>().levelTableController.episodeItems[0];
+
+        header.Setup(User.Player.GameScenario.Episodes[1]);
+
+        Assert.Equal("Episode 2", header.episodeNum.text);
+    }
 }

@@ -24,4 +24,15 @@ public class J07_TapsLevelTests
         Assert.Equal(20, game.cupController.BallsCount);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void Taps_text_keeps_its_own_format_when_the_language_lacks_the_terms()
+    {
+        Support.Start();
+        Host.RegisterResource("I2Languages", new TextAsset("{}"));
+
+        Support.Play("Level01");
+
+        Assert.Equal("Taps: 10", Support.Find<GameViewController>().stepText.text);
+    }
 }

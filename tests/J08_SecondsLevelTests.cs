@@ -34,4 +34,16 @@ public class J08_SecondsLevelTests
         Assert.IsType<PlayOnViewController>(Support.Top);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void Seconds_text_keeps_its_own_format_when_the_language_lacks_the_term()
+    {
+        Support.Start();
+        Support.Unlock("Level02");
+        Host.RegisterResource("I2Languages", new TextAsset("{}"));
+
+        var game = Support.Play("Level02");
+
+        Assert.Equal("00:" + game.Progress.Steps.ToString("D2"), Support.Find<GameViewController>().stepText.text);
+    }
 }

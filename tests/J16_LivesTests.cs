@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -37,5 +39,27 @@ public class J16_LivesTests
         Assert.True(free.availableView.activeSelf && free.freeShotBtn.enabled);
         Assert.False(free.loadingView.activeSelf);
         Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void Saved_lives_and_time_level_clock_read_the_same_after_the_device_culture_changes()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        try
+        {
+            Support.Fresh();
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            User.Player.Inventory.Lives.SpendLife();
+            var refill = User.Player.Inventory.Lives.RefillTime;
+            var updated = User.Player.GameScenario.TimeEpisode.UpdatedTime;
+
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            typeof(User).GetField("player", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+
+            Assert.Equal(9, User.Player.Inventory.Lives.AvailableLivesCount);
+            Assert.Equal(refill, User.Player.Inventory.Lives.RefillTime);
+            Assert.Equal(updated, User.Player.GameScenario.TimeEpisode.UpdatedTime);
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 }

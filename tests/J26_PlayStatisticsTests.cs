@@ -8,6 +8,7 @@ public class J26_PlayStatisticsTests
     public void Sessions_are_counted_and_time_spent_is_saved_and_restored()
     {
         Support.Start();
+        Host.SetFocus(true);
         Assert.Equal(1, PlayerPrefs.GetInt("GameExperience.SessionsCount"));
 
         Host.SetFocus(false);

@@ -43,6 +43,13 @@ public class J28_ToolsTests
         label.SetScore(42);
         Assert.False(label.hundred.enabled);
         Assert.Equal("42", label.dec.sprite.name + label.single.sprite.name);
+        var center = label.centerHelper.localPosition;
+        label.SetScore(42);
+        Assert.Equal(center, label.centerHelper.localPosition);
+
+        label.SetScore(7);
+        label.SetScore(123);
+        Assert.True(label.hundred.enabled && label.dec.enabled);
     }
 
     [Fact]

@@ -83,7 +83,10 @@ public class LevelRulesTests
     public void Progress_plays_until_the_steps_run_out_or_tasks_and_rating_are_done()
     {
         var plain = new GameProgress(Config());
+        var ratings = new List<int>();
+        plain.onRatingChanged += ratings.Add;
         plain.AddScore(100);
+        Assert.Equal(new[] { 1 }, ratings);
         Assert.True(plain.IsCompleted && plain.IsPlaying);
         plain.NextStep();
         plain.NextStep();
