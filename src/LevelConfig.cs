@@ -326,10 +326,9 @@ public class LevelLikesInfo
     /// 3 stars gives 3 - 1 = 2, and a lower rating gives 0.
     /// </summary>
     public int GetFollowersAward(int rating, int prevRating) {
-        int tsukLike = GetFollowersByRating(prevRating);
+        int prevLike = GetFollowersByRating(prevRating);
         int newLike = GetFollowersByRating(rating);
-        int award = Mathf.Clamp(newLike - tsukLike, 0, int.MaxValue);
-        return award;
+        return Mathf.Clamp(newLike - prevLike, 0, int.MaxValue);
     }
 
     private int GetFollowersByRating(int rating) {
