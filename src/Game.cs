@@ -88,9 +88,9 @@ public class Game : MonoBehaviour
         var balls = new List<Ball>();
         // Prewarm balls are capped at ballsInCup. Booster balls added after them may push the cup
         // above that size.
-        foreach (var boosterType in currentLevel.Config.prewarmBallTypes)
+        foreach (var ballType in currentLevel.Config.prewarmBallTypes)
         {
-            var prefab = ballPrefabs.GetPrefab(boosterType);
+            var prefab = ballPrefabs.GetPrefab(ballType);
 
             if (balls.Count < currentLevel.Config.ballsInCup)
             {
