@@ -16,12 +16,9 @@ public class FixEffect : MonoBehaviour {
             foreach (var label in labels) {
 
 
-                Vector3 scaleVector = Vector3.one;
-
-
-                label.plus.transform.localScale = scaleVector;
-                label.single.transform.localScale = scaleVector;
-                label.dec.transform.localScale = scaleVector;
+                label.plus.transform.localScale = Vector3.one;
+                label.single.transform.localScale = Vector3.one;
+                label.dec.transform.localScale = Vector3.one;
                 label.centerHelper.transform.localScale = Vector3.one;
 
 

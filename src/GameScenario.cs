@@ -227,7 +227,7 @@ public class GameScenario {
             Episode episode = new Episode(epConfig, this);
             this.Episodes.Add(episode);
         }
-        this.TimeEpisode = global::TimeEpisode.LoadFromPrefs(config.timeEpisode, this);
+        this.TimeEpisode = TimeEpisode.LoadFromPrefs(config.timeEpisode, this);
     }
 
     internal void NotifyEpisodeChanged(Episode episode)

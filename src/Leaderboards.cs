@@ -37,7 +37,7 @@ public class GameService {
     public void ReportLeaderboards(Player player) {
         if (IsAuthenticated) {
             foreach (var lb in LeaderboardList.leaderboards) {
-                Prime31.PlayGameServices.submitScore(lb.gpgsID, (long)lb.GetHighscore(player),string.Empty);
+                Prime31.PlayGameServices.submitScore(lb.gpgsID, lb.GetHighscore(player),string.Empty);
             }
         }
     }

@@ -78,8 +78,7 @@ public class GameExperience
 
 	public void StartSession() {
 		string LastSessionKey = "GameExperience.TimeSpent";
-		TimeSpan zero = TimeSpan.Zero;
-		LastTimeSpent = TimeSpan.Parse (PlayerPrefs.GetString (LastSessionKey, zero.ToString()));
+		LastTimeSpent = TimeSpan.Parse (PlayerPrefs.GetString (LastSessionKey, TimeSpan.Zero.ToString()));
 		// Zero stored time counts as a first run and resets FirstRunTime. This also happens if the
 		// app closes before any time is saved.
 		if (LastTimeSpent == TimeSpan.Zero) {
