@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class J04_EpisodesTests
+public class EpisodesTests
 {
     [Fact]
     public void Completed_episode_makes_the_next_available_and_coins_open_it()

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-public class J24_TimeLevelsTests
+public class TimeLevelsTests
 {
     [Fact]
     public void Next_time_level_unlocks_once_its_minutes_passed_after_the_previous_was_completed()

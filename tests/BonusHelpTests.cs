@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J21_BonusHelpTests
+public class BonusHelpTests
 {
     [Fact]
     public void New_bonus_shows_on_unlock_and_help_pages_the_unlocked_bonuses_with_wrap_around()

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class J13_PlayOnTests
+public class PlayOnTests
 {
     [Fact]
     public void Play_on_bought_with_coins_adds_10_seconds_and_quitting_it_fails_the_level()

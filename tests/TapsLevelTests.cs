@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J07_TapsLevelTests
+public class TapsLevelTests
 {
     [Fact]
     public void Taps_spend_steps_combos_score_and_the_hud_follows()

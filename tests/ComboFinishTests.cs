@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class J10_ComboFinishTests
+public class ComboFinishTests
 {
     static int Count(Game game, BallType type) { return game.cupController.balls.Count(b => b.ballType == type); }
 

@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class J11_SpecialBallsTests
+public class SpecialBallsTests
 {
-    public J11_SpecialBallsTests() { Support.Fresh(); }
+    public SpecialBallsTests() { Support.Fresh(); }
 
     [Fact]
     public void Painter_recolours_the_combo_and_only_the_painter_goes()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J15_ResultTests
+public class ResultTests
 {
     [Fact]
     public void Result_counts_the_score_up_settles_the_rating_shows_followers_reports_scores_and_continues_to_the_menu()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J30_LoadingTests
+public class LoadingTests
 {
     [Fact]
     public void Overlay_is_up_while_the_store_works_and_back_does_not_close_it()

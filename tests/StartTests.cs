@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-public class J01_StartTests
+public class StartTests
 {
     [Fact]
     public void Start_goes_through_initialization_to_the_main_menu()

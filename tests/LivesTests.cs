@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class J16_LivesTests
+public class LivesTests
 {
     [Fact]
     public void No_lives_open_the_lives_screen_which_a_pack_or_a_video_closes()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J05_BriefingTests
+public class BriefingTests
 {
     [Fact]
     public void Briefing_shows_the_level_opens_lives_without_any_and_play_spends_one_then_starts_after_2s()

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-public class J29_AdsTests
+public class AdsTests
 {
     [Fact]
     public void Ads_start_show_on_the_briefing_while_on_and_rewarded_videos_report_watched()

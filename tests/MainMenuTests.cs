@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class J03_MainMenuTests
+public class MainMenuTests
 {
     [Fact]
     public void Menu_shows_posts_followers_wallet_level_states_photos_and_time_levels()

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class J08_SecondsLevelTests
+public class SecondsLevelTests
 {
     static int Effects(string name) { return Object.FindObjectsOfType<AutoDestroy>().Count(e => e.name == name + "(Clone)"); }
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J14_PauseQuitTests
+public class PauseQuitTests
 {
     [Fact]
     public void Quit_dialog_pauses_the_game_resume_unpauses_and_quit_ends_it()

@@ -2,7 +2,7 @@ using Prime31;
 using UnityEngine;
 using Xunit;
 
-public class J22_GameServiceTests
+public class GameServiceTests
 {
     [Fact]
     public void First_tap_signs_in_a_later_one_opens_leaderboards_and_results_submit_scores()

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class J17_CoinShopTests
+public class CoinShopTests
 {
     [Fact]
     public void Shop_shows_the_balance_an_unpaid_pack_adds_nothing_and_a_video_adds_coins()

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-public class J26_PlayStatisticsTests
+public class PlayStatisticsTests
 {
     [Fact]
     public void Sessions_are_counted_and_time_spent_is_saved_and_restored()

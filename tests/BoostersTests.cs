@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class J06_BoostersTests
+public class BoostersTests
 {
     [Fact]
     public void Booster_bought_for_coins_is_selected_toggles_and_is_spent_into_the_cup_at_start()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J02_MigrateTests
+public class MigrateTests
 {
     [Fact]
     public void Old_player_data_adds_followers_sets_level_data_and_is_deleted()

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-public class J09_TasksTests
+public class TasksTests
 {
     static void Tap(Game game, Predicate<Ball> which)
     {

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-public class J18_NoAdsTests
+public class NoAdsTests
 {
     [Fact]
     public void Unpaid_no_ads_keeps_ads_and_a_paid_one_turns_them_off()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J19_SettingsTests
+public class SettingsTests
 {
     [Fact]
     public void Inverted_toggles_are_saved_and_applied_and_social_buttons_open_their_urls()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J12_FinishTests
+public class FinishTests
 {
     [Fact]
     public void Completed_level_saves_awards_followers_unlocks_the_next_and_shows_the_result()

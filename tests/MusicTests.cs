@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J25_MusicTests
+public class MusicTests
 {
     [Fact]
     public void Game_view_fades_the_menu_music_out_into_the_game_music_and_back_on_leaving()

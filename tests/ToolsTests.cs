@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class J28_ToolsTests
+public class ToolsTests
 {
     [Fact]
     public void Complete_all_levels_unlocks_and_completes_every_level()

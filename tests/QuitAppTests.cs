@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J27_QuitAppTests
+public class QuitAppTests
 {
     [Fact]
     public void Back_on_the_menu_opens_the_quit_dialog_and_quit_ends_the_application()

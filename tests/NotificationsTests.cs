@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class J23_NotificationsTests
+public class NotificationsTests
 {
     [Fact]
     public void Losing_focus_schedules_lives_and_level_notifications_and_regaining_it_cancels_them()

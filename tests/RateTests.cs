@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J20_RateTests
+public class RateTests
 {
     [Fact]
     public void Rate_opens_the_review_page_and_closes_the_dialog()
