@@ -94,7 +94,7 @@ public class Ball : MonoBehaviour
         var effect = destroyEffect;
         if (effect == null) return;
 
-        var go = (GameObject)Instantiate(effect, GoTransform.position, Quaternion.identity);
+        var go = Instantiate(effect, GoTransform.position, Quaternion.identity);
         var labels = go.GetComponentsInChildren<ScoreCountLabel>();
         if (labels.Length > 0)
         {

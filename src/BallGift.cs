@@ -43,7 +43,7 @@ public class BallGift : Ball
     private void ChangeState()
     {
         var effect = (GameObject)Resources.Load("Effects/Gift/ChangeState", typeof(GameObject));
-        var go = (GameObject)Instantiate(effect, GoTransform.position, Quaternion.identity);
+        var go = Instantiate(effect, GoTransform.position, Quaternion.identity);
         go.transform.parent = GoTransform;
         spriteRenderer.enabled = false;
         // currentState is at most Length-1 here, because reaching Length activates the ball

@@ -24,7 +24,7 @@ public class BoostersController : MonoBehaviour {
 			// Inventory items are keyed by the enum name, matching the Enum.Parse in
 			// BoosterController.
 			ConsumableItem consumableItem = player.Inventory.GetConsumableItem(booster.ToString());
-			BoosterController itemController = (BoosterController)Instantiate(boosterCtrlPrefab);
+			BoosterController itemController = Instantiate(boosterCtrlPrefab);
 			itemController.transform.SetParent(transform);
 			// Reparenting can carry over a canvas scale, so the scale is reset to keep the prefab
 			// size.

@@ -119,7 +119,7 @@ public class CupController : MonoBehaviour {
         var replaceEffect = newBall.replaceEffect;
         if (replaceEffect != null)
         {
-            var go = (GameObject)Instantiate(replaceEffect, newBall.GoTransform.position, Quaternion.identity);
+            var go = Instantiate(replaceEffect, newBall.GoTransform.position, Quaternion.identity);
             go.transform.parent = newBall.GoTransform;
         }
     }
@@ -139,7 +139,7 @@ public class CupController : MonoBehaviour {
             var replaceEffect = newBall.replaceEffect;
             if (replaceEffect != null)
             {
-                var go = (GameObject)Instantiate(replaceEffect, newBall.GoTransform.position, Quaternion.identity);
+                var go = Instantiate(replaceEffect, newBall.GoTransform.position, Quaternion.identity);
                 go.transform.parent = newBall.GoTransform;
             }
         }
@@ -147,7 +147,7 @@ public class CupController : MonoBehaviour {
 
     public Ball SpawnBall(Ball prefab, Vector3 position, bool showSpawnEffect = false)
     {
-        var ball = (Ball)Instantiate(prefab, position, Quaternion.identity);
+        var ball = Instantiate(prefab, position, Quaternion.identity);
         ball.GoTransform.parent = GoTransform;
         if(showSpawnEffect)
         {

@@ -22,7 +22,7 @@ public class FixEffect : MonoBehaviour {
                 label.centerHelper.transform.localScale = Vector3.one;
 
 
-                var hundred = Instantiate(label.dec) as SpriteRenderer;
+                var hundred = Instantiate(label.dec);
 
                 hundred.gameObject.name = "hundred";
                 hundred.transform.SetParent(label.dec.transform.parent);

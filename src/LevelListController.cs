@@ -29,7 +29,7 @@ public class LevelListController : MonoBehaviour {
 
 		var rootTransform = transform;
 		foreach (var level in gameScenario.ScenarioLevels) {
-			var item = (LevelListItemView)Instantiate(listItemPrefab);
+			var item = Instantiate(listItemPrefab);
 			var itemTransform = item.transform;
 			listItems.Add(item);
 

@@ -39,7 +39,7 @@ public class LevelTableController : MonoBehaviour {
 			// The first episode gets no header item, only its level grid; each later episode gets
 			// a header before its grid.
 			if(!isFirstEpisode) {
-				var episodeItem = (EpisodeTableItemView)Instantiate(episodeItemPrefab);
+				var episodeItem = Instantiate(episodeItemPrefab);
 				var episodeItemTransform = episodeItem.transform;
 				episodeItemTransform.SetParent(rootTransform);
 				episodeItemTransform.localScale = Vector3.one;
@@ -51,12 +51,12 @@ public class LevelTableController : MonoBehaviour {
 
 			// Grids and headers are added to the root in order, so the layout follows
 			// gameScenario.Episodes order.
-			var gridObj = (GameObject)Instantiate(levelGridPrefab);
+			var gridObj = Instantiate(levelGridPrefab);
 			var gridTransform = gridObj.transform;
 			gridTransform.SetParent(rootTransform);
 			gridTransform.localScale = Vector3.one;
 			foreach (var level in episode.Levels) {
-				var item = (LevelTableItemView)Instantiate(tableItemPrefab);
+				var item = Instantiate(tableItemPrefab);
 				var itemTransform = item.transform;
 				itemTransform.SetParent(gridTransform);
 				itemTransform.localScale = Vector3.one;
@@ -66,7 +66,7 @@ public class LevelTableController : MonoBehaviour {
 		}
 
 		// A closing label is appended once after all episodes.
-		var continuedLabelObj = (GameObject)Instantiate(continuedPrefab);
+		var continuedLabelObj = Instantiate(continuedPrefab);
 		continuedLabelObj.transform.SetParent(rootTransform);
 		continuedLabelObj.transform.localScale = Vector3.one;
 

@@ -13,7 +13,7 @@ public class TimeLevelListController : LevelListController {
 
 		var rootTransform = transform;
 		foreach (var level in gameScenario.TimeEpisode.Levels) {
-			var item = (LevelListItemView)Instantiate(listItemPrefab);
+			var item = Instantiate(listItemPrefab);
 			var itemTransform = item.transform;
 			listItems.Add(item);
 

@@ -34,7 +34,7 @@ public class GameTargetPanelView : MonoBehaviour
 			this.ScoreTargetView.SetActive(false);
 			this.TasksTargetView.SetActive(true);
 			foreach (LevelTask task in game.Progress.Tasks) {
-				TaskStateView tView = (TaskStateView)Instantiate(taskStateViewPrefab);
+				TaskStateView tView = Instantiate(taskStateViewPrefab);
 				tView.transform.SetParent(this.TasksTargetView.transform);
 				// SetParent keeps world scale by default, so the scale is reset to avoid
 				// inheriting the prefab's scaled size.
